@@ -783,7 +783,7 @@ namespace courseware.net
                 else
                 {
                     fileList.Visible = false;
-                    pbx_main.Image = Image.FromFile(path);
+                    pbx_main.Image = Image.FromStream(File.OpenRead(path));//GDI+ 不认反斜杠路径，经 File 打开
                 }
 			    pbx_main.Visible=true;
 			    this.Update();
