@@ -44,83 +44,79 @@ namespace Tests
 			return Helpers.Get<StatusBar>(form, "statusBar1").Panels[0].Text;
 		}
 
-		private static void Run(System.Action<norlavio> job)
+		// Starts the server window on the data directory and the browser against it, then runs job.
+		private void Run(System.Action<norlavio, ServerWin> job)
 		{
+			ServerWin server = Helpers.StartServer(dir);
 			norlavio form = new norlavio();
 			form.Show();
 			Helpers.Pump();
-			try { job(form); }
-			finally { Helpers.Answer(() => form.Dispose(), DialogResult.Cancel); }
+			try { job(form, server); }
+			finally
+			{
+				Helpers.Answer(() => form.Dispose(), DialogResult.Cancel);
+				Helpers.Answer(() => server.Close());
+			}
 		}
 
 		[Fact]
 		public void LoadsTreeAndSearchTypesAndPreviewsAndOpensCourseware()
 		{
-			ServerWin server = Helpers.StartServer(dir);
-			try
+			Run((form, server) =>
 			{
-				Run(form =>
-				{
-					TreeView tv = Helpers.Get<TreeView>(form, "tv_pro");
-					Assert.Equal("成功连接到服务器！", Status(form));
-					Assert.Equal(5, Helpers.Get<ComboBox>(form, "cbxSearchType").Items.Count);
-					TreeNode grade = tv.Nodes[0].Nodes[0];
-					Assert.Equal(new[] { "上册", "下册" }, grade.Nodes.Cast<TreeNode>().Select(n => n.Text));
+				TreeView tv = Helpers.Get<TreeView>(form, "tv_pro");
+				Assert.Equal("成功连接到服务器！", Status(form));
+				Assert.Equal(5, Helpers.Get<ComboBox>(form, "cbxSearchType").Items.Count);
+				TreeNode grade = tv.Nodes[0].Nodes[0];
+				Assert.Equal(new[] { "上册", "下册" }, grade.Nodes.Cast<TreeNode>().Select(n => n.Text));
 
-					// preview: a leaf shows its norlavio.jpg, a branch the default picture
-					PictureBox pbx = Helpers.Get<PictureBox>(form, "pbx_main");
-					Helpers.Call(form, "tv_pro_AfterSelect", tv, new TreeViewEventArgs(grade.Nodes[0], TreeViewAction.ByMouse));
-					Helpers.Pump(1000);
-					Assert.Equal(8, pbx.Image.Width);
-					Helpers.Call(form, "tv_pro_AfterSelect", tv, new TreeViewEventArgs(grade, TreeViewAction.ByMouse));
-					Assert.Equal(32, pbx.Image.Width);
+				// preview: a leaf shows its norlavio.jpg, a branch the default picture
+				PictureBox pbx = Helpers.Get<PictureBox>(form, "pbx_main");
+				Helpers.Call(form, "tv_pro_AfterSelect", tv, new TreeViewEventArgs(grade.Nodes[0], TreeViewAction.ByMouse));
+				Helpers.Pump(1000);
+				Assert.Equal(8, pbx.Image.Width);
+				Helpers.Call(form, "tv_pro_AfterSelect", tv, new TreeViewEventArgs(grade, TreeViewAction.ByMouse));
+				Assert.Equal(32, pbx.Image.Width);
 
-					// open: Enter on a leaf starts play.exe with the open mode
-					string args = Path.Combine(dir, "金太阳", "一年级", "上册", "args");
-					tv.SelectedNode = grade.Nodes[0];
-					Helpers.Call(form, "tv_pro_KeyUp", tv, new KeyEventArgs(Keys.Enter));
-					Helpers.Pump(1000);
-					Assert.Equal("文件已找到!", Status(form));
-					Assert.Equal("_norlavio____Instance1", File.ReadAllText(args).Trim());
-					tv.SelectedNode = grade.Nodes[1];
-					Helpers.Call(form, "tv_pro_DoubleClick", tv, null);
-					Assert.EndsWith("下册\\play.exe 文件不存在！", Status(form));
-				});
-			}
-			finally { Helpers.Answer(() => server.Close()); }
+				// open: Enter on a leaf starts play.exe with the open mode
+				string args = Path.Combine(dir, "金太阳", "一年级", "上册", "args");
+				tv.SelectedNode = grade.Nodes[0];
+				Helpers.Call(form, "tv_pro_KeyUp", tv, new KeyEventArgs(Keys.Enter));
+				Helpers.Pump(1000);
+				Assert.Equal("文件已找到!", Status(form));
+				Assert.Equal("_norlavio____Instance1", File.ReadAllText(args).Trim());
+				tv.SelectedNode = grade.Nodes[1];
+				Helpers.Call(form, "tv_pro_DoubleClick", tv, null);
+				Assert.EndsWith("下册\\play.exe 文件不存在！", Status(form));
+			});
 		}
 
 		[Fact]
 		public void SearchFindsMatchingRowsByTypeAndTestsTheNetwork()
 		{
-			ServerWin server = Helpers.StartServer(dir);
-			try
+			Run((form, server) =>
 			{
-				Run(form =>
-				{
-					TextBox text = Helpers.Get<TextBox>(form, "txtSearch");
-					ComboBox type = Helpers.Get<ComboBox>(form, "cbxSearchType");
-					ListView list = Helpers.Get<ListView>(form, "fileList");
-					text.Text = "hell";
-					type.SelectedIndex = 0;
-					Helpers.Call(form, "btnSearch_Click", null, null);
-					Assert.Equal("共找到 1 条记录！", Status(form));
-					Assert.Equal("人教版 一年级 上册 Unit1 Hello", list.Items[0].Text);
-					text.Text = "banana";
-					type.SelectedIndex = 1;
-					Helpers.Call(form, "btnSearch_Click", null, null);
-					Assert.Equal("人教版 一年级 上册 Unit1 Goodbye", list.Items.Cast<ListViewItem>().Single().Text);
-					list.Items[0].Selected = true;
-					Assert.Single(Helpers.Answer(() => Helpers.Call(form, "fileList_DoubleClick", list, null)), m => m.Contains("人教小学英语\\一年级上册\\"));
-					text.Text = "nothing";
-					Assert.Single(Helpers.Answer(() => Helpers.Call(form, "btnSearch_Click", null, null)), m => m == "没有找到符合条件的记录！");
+				TextBox text = Helpers.Get<TextBox>(form, "txtSearch");
+				ComboBox type = Helpers.Get<ComboBox>(form, "cbxSearchType");
+				ListView list = Helpers.Get<ListView>(form, "fileList");
+				text.Text = "hell";
+				type.SelectedIndex = 0;
+				Helpers.Call(form, "btnSearch_Click", null, null);
+				Assert.Equal("共找到 1 条记录！", Status(form));
+				Assert.Equal("人教版 一年级 上册 Unit1 Hello", list.Items[0].Text);
+				text.Text = "banana";
+				type.SelectedIndex = 1;
+				Helpers.Call(form, "btnSearch_Click", null, null);
+				Assert.Equal("人教版 一年级 上册 Unit1 Goodbye", list.Items.Cast<ListViewItem>().Single().Text);
+				list.Items[0].Selected = true;
+				Assert.Single(Helpers.Answer(() => Helpers.Call(form, "fileList_DoubleClick", list, null)), m => m.Contains("人教小学英语\\一年级上册\\"));
+				text.Text = "nothing";
+				Assert.Single(Helpers.Answer(() => Helpers.Call(form, "btnSearch_Click", null, null)), m => m == "没有找到符合条件的记录！");
 
-					Assert.Single(Helpers.Answer(() => Helpers.Call(form, "menuItem5_Click", null, null)), m => m == "服务器连接正常！");
-					Helpers.Answer(() => server.Close());
-					Assert.Single(Helpers.Answer(() => Helpers.Call(form, "menuItem5_Click", null, null)), m => m.StartsWith("服务器没有打开"));
-				});
-			}
-			finally { Helpers.Answer(() => server.Close()); }
+				Assert.Single(Helpers.Answer(() => Helpers.Call(form, "menuItem5_Click", null, null)), m => m == "服务器连接正常！");
+				Helpers.Answer(() => server.Close());
+				Assert.Single(Helpers.Answer(() => Helpers.Call(form, "menuItem5_Click", null, null)), m => m.StartsWith("服务器没有打开"));
+			});
 		}
 	}
 }
