@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using courseware.net;
 using CWN_server;
@@ -78,6 +79,18 @@ namespace Tests
 				Helpers.Call(form, "tv_pro_AfterSelect", tv, new TreeViewEventArgs(grade, TreeViewAction.ByMouse));
 				Assert.Equal(32, pbx.Image.Width);
 
+				// the picture thread reads its own reply, though the window's thread asks meanwhile
+				NorlavioClient client = Helpers.Get<NorlavioClient>(form, "client");
+				string reply = null;
+				AutoResetEvent sent = new AutoResetEvent(false), asked = new AutoResetEvent(false);
+				Thread picture = new Thread(() => { client.Send("<TEST:127.0.0.1>"); sent.Set(); asked.WaitOne(); reply = client.LastMsg; });
+				picture.Start();
+				sent.WaitOne();
+				client.Send("<INFO:127.0.0.1>金太阳\\一年级\\上册");
+				asked.Set();
+				picture.Join();
+				Assert.Equal("<TEST>OK", reply);
+
 				// open: Enter on a leaf starts play.exe with the open mode
 				string args = Path.Combine(dir, "金太阳", "一年级", "上册", "args");
 				tv.SelectedNode = grade.Nodes[0];
@@ -92,7 +105,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void SearchFindsMatchingRowsByTypeAndTestsTheNetwork()
+		public void SearchFindsMatchingRowsByTypeAndTestsTheNetworkAndExits()
 		{
 			Run((form, server) =>
 			{
@@ -116,6 +129,11 @@ namespace Tests
 				Assert.Single(Helpers.Answer(() => Helpers.Call(form, "menuItem5_Click", null, null)), m => m == "服务器连接正常！");
 				Helpers.Answer(() => server.Close());
 				Assert.Single(Helpers.Answer(() => Helpers.Call(form, "menuItem5_Click", null, null)), m => m.StartsWith("服务器没有打开"));
+
+				// exit from the menu asks once, then the window closes
+				Assert.Single(Helpers.Answer(() => Helpers.Call(form, "menuItem4_Click", null, null), DialogResult.OK, DialogResult.Cancel), m => m == "确认退出程序吗？");
+				Assert.True(form.IsDisposed);
+				Helpers.Pump(); // takes the quit message that Application.Exit posts, so later message boxes stay open
 			});
 		}
 	}

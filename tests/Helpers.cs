@@ -67,8 +67,8 @@ namespace Tests
 			o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 		}
 
-		// Runs action; each message box it shows is answered with result and its text kept.
-		public static List<string> Answer(Action action, DialogResult result = DialogResult.OK)
+		// Runs action; each message box it shows is answered in turn with results (the last for the rest, OK when none) and its text kept.
+		public static List<string> Answer(Action action, params DialogResult[] results)
 		{
 			List<string> seen = new List<string>();
 			Timer timer = new Timer();
@@ -80,7 +80,7 @@ namespace Tests
 					if (f.GetType().Name == "MessageBoxForm" && f.Visible)
 					{
 						seen.Add(Get<string>(f, "msgbox_text"));
-						f.DialogResult = result;
+						f.DialogResult = results.Length == 0 ? DialogResult.OK : results[Math.Min(seen.Count, results.Length) - 1];
 					}
 				}
 			};

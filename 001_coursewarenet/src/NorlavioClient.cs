@@ -1,6 +1,7 @@
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 
 namespace courseware.net
 {
@@ -11,18 +12,18 @@ namespace courseware.net
 	{
 		private string serverIP;
 		private int serverPort;
-		private string lastMsg;
+		private ThreadLocal<string> lastMsg = new ThreadLocal<string>();
 		public NorlavioClient(string ip, int port)
 		{
 			serverIP = ip;
 			serverPort = port;
 		}
 		/// <summary>
-		/// 最后一次收到的回复
+		/// 本线程最后一次收到的回复（预览图线程与界面线程各用各的）
 		/// </summary>
 		public string LastMsg
 		{
-			get { return lastMsg; }
+			get { return lastMsg.Value; }
 		}
 		public void Send(string message)
 		{
@@ -33,7 +34,7 @@ namespace courseware.net
 				byte[] data = Encoding.UTF8.GetBytes(message);
 				ns.Write(data, 0, data.Length);
 				tcp.Client.Shutdown(SocketShutdown.Send);
-				lastMsg = new StreamReader(ns, Encoding.UTF8).ReadToEnd();
+				lastMsg.Value = new StreamReader(ns, Encoding.UTF8).ReadToEnd();
 			}
 		}
 	}

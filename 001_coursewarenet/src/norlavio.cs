@@ -87,6 +87,7 @@ namespace courseware.net
         private Thread DisplayPicThread;
         private string SelectedTreePath;
         private bool bClientIsConnection;
+        private bool bExiting=false;//已确认退出
         private bool IsDisplaySearchResult=false;
         private System.Windows.Forms.PictureBox pbx_main;
         private bool searchType = true;//搜索类型
@@ -875,6 +876,7 @@ namespace courseware.net
 				}
 				catch
 				{}
+				bExiting=true;
 				Application.Exit(); return true;
 			}
 			else return false;
@@ -882,7 +884,7 @@ namespace courseware.net
 
 		private void norlavio_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{//关闭		
-			if(Exit())e.Cancel=false;
+			if(bExiting||Exit())e.Cancel=false;
 			else e.Cancel=true;
 		}
 
