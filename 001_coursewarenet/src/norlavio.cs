@@ -492,6 +492,7 @@ namespace courseware.net
 				Thread.Sleep(2000);
 				Environment.Exit(-1);
 			}
+			GC.KeepAlive(newMutex);
 		}
 
 		private void norlavio_Load(object sender, System.EventArgs e)
@@ -554,7 +555,7 @@ namespace courseware.net
                 int tmpb=RecMess.IndexOf(flag2);
                 int tmpc=tmpb+flag2.Length;
                 int tmpd=RecMess.IndexOf(flag3);
-                if(tmpa==-1 || tmpb==-1 || tmpc==-1 || tmpd==-1)
+                if(RecMess.IndexOf(flag1)==-1 || tmpb==-1 || tmpc==-1 || tmpd==-1)
                 {
 					MessageBox.Show(this, string.Format(MessageString.NORLAVIO_USERLIMITED, s_MyIP), MessageString.MESSAGE_TOOLTIP_CAPTION, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					bClientIsConnection=false;
@@ -625,6 +626,7 @@ namespace courseware.net
                 catch (Exception ex)
                 {
 					m_message=ex.Message;
+					DisplayMessageIntoStatus(m_message);
                 }
                 tv_pro.EndUpdate();
 			}
@@ -910,7 +912,7 @@ namespace courseware.net
 			string tmpa=txtSearch.Text.Trim();
 			tmpa=tmpa.Replace("_","[_]").Replace("%","[%]").Replace("'","_").Replace("-","[-]");
 			string ssearch=tmpa==string.Empty?"%":"%"+tmpa+"%";
-			string definella = cbxSearchType.SelectedValue.ToString();
+			string definella = Convert.ToString(cbxSearchType.SelectedValue);
 			fileList.Items.Clear();
 			fileList.Visible=true;
 			

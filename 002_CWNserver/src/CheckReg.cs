@@ -18,14 +18,16 @@ namespace CWN_server
         }
         public string GetInstallPath()
         {
-            RegistryKey rsgKey = Registry.LocalMachine.OpenSubKey(OriginalRegPath + CheckReg.softName);
-            if (rsgKey != null)
+            using (RegistryKey rsgKey = Registry.LocalMachine.OpenSubKey(OriginalRegPath + CheckReg.softName))
             {
-                return (string)rsgKey.GetValue(CheckReg.path);
-            }
-            else
-            {
-                return string.Empty;
+                if (rsgKey != null)
+                {
+                    return (string)rsgKey.GetValue(CheckReg.path);
+                }
+                else
+                {
+                    return string.Empty;
+                }
             }
 		}
         public bool SetInstallPath(string install)
@@ -37,10 +39,11 @@ namespace CWN_server
                 if (rsgKey == null)
                 {
                     rsgKey  =   Registry.LocalMachine;
-                    rsgKey.CreateSubKey(strSubKeyPath);
+                    rsgKey.CreateSubKey(strSubKeyPath).Close();
                     rsgKey  =   rsgKey.OpenSubKey(strSubKeyPath,true);
                 }
                 rsgKey.SetValue(CheckReg.path, install);
+                rsgKey.Close();
                 return true;
             }
             catch 

@@ -31,17 +31,20 @@ namespace CWN_server
 			string netShareResult=string.Empty;
 			if(shareName!=string.Empty&&sharePath!=string.Empty&&Directory.Exists(sharePath))
 			{
-				Process	cmd			=	new	Process();
-				cmd.StartInfo.FileName	=	"net";
-				cmd.StartInfo.Arguments	=	" share "+shareName + "=\""+sharePath+"\"";
-				cmd.StartInfo.WindowStyle	=	ProcessWindowStyle.Hidden;
-				cmd.StartInfo.CreateNoWindow=true;
-				cmd.StartInfo.UseShellExecute=false;
-				cmd.StartInfo.RedirectStandardOutput=true;
-				cmd.Start();
-				cmd.WaitForExit();
-				StreamReader	output		=	cmd.StandardOutput;
-				netShareResult	=	output.ReadLine();
+				using(Process	cmd			=	new	Process())
+				{
+					cmd.StartInfo.FileName	=	"net";
+					cmd.StartInfo.Arguments	=	" share "+shareName + "=\""+sharePath+"\"";
+					cmd.StartInfo.WindowStyle	=	ProcessWindowStyle.Hidden;
+					cmd.StartInfo.CreateNoWindow=true;
+					cmd.StartInfo.UseShellExecute=false;
+					cmd.StartInfo.RedirectStandardOutput=true;
+					cmd.StartInfo.RedirectStandardError=true;
+					cmd.Start();
+					cmd.WaitForExit();
+					StreamReader	output		=	cmd.StandardOutput;
+					netShareResult	=	output.ReadLine()+cmd.StandardError.ReadToEnd().Trim();
+				}
 			}
 			return	netShareResult;
 		}
@@ -51,25 +54,27 @@ namespace CWN_server
 		/// <returns>相同共享名返回true,否则false</returns>
 		public bool NetShareExists()
 		{
-			Process		cmd			=	new	Process();
-			cmd.StartInfo.FileName	=	"cmd";
-			cmd.StartInfo.Arguments	=	" /c net share ";
-			cmd.StartInfo.WindowStyle	=	ProcessWindowStyle.Hidden;
-			cmd.StartInfo.UseShellExecute=false;
-			cmd.StartInfo.RedirectStandardOutput=true;
-			cmd.StartInfo.CreateNoWindow=true;
-			cmd.Start();
-			cmd.WaitForExit();
-			StreamReader	output		=	cmd.StandardOutput;
-			string	line;
-			string	name				=	shareName.ToUpper();
-			while((line=output.ReadLine())!=null)
+			using(Process		cmd			=	new	Process())
 			{
-				line	=	line.ToUpper();
-				if(line.StartsWith(name))	
-					return	true;
+				cmd.StartInfo.FileName	=	"cmd";
+				cmd.StartInfo.Arguments	=	" /c net share ";
+				cmd.StartInfo.WindowStyle	=	ProcessWindowStyle.Hidden;
+				cmd.StartInfo.UseShellExecute=false;
+				cmd.StartInfo.RedirectStandardOutput=true;
+				cmd.StartInfo.CreateNoWindow=true;
+				cmd.Start();
+				StreamReader	output		=	cmd.StandardOutput;
+				string	line;
+				string	name				=	shareName.ToUpper();
+				while((line=output.ReadLine())!=null)
+				{
+					line	=	line.ToUpper();
+					if(line.Split(' ')[0]==name)	
+						return	true;
+				}
+				cmd.WaitForExit();
+				return	false;
 			}
-			return	false;
 		}
 		/// <summary>
 		/// 删除共享
@@ -80,17 +85,19 @@ namespace CWN_server
 			string netShareResult=string.Empty;
 			if(shareName!=string.Empty&&this.NetShareExists())
 			{		
-				Process		cmd			=	new	Process();
-				cmd.StartInfo.FileName	=	"net";
-				cmd.StartInfo.Arguments	=	" share "+ shareName+ " /DELETE";
-				cmd.StartInfo.WindowStyle	=	ProcessWindowStyle.Hidden;
-				cmd.StartInfo.CreateNoWindow=true;
-				cmd.StartInfo.UseShellExecute=false;
-				cmd.StartInfo.RedirectStandardOutput=true;
-				cmd.Start();
-				cmd.WaitForExit();
-				StreamReader	output		=	cmd.StandardOutput;
-				netShareResult	=	output.ReadLine();
+				using(Process		cmd			=	new	Process())
+				{
+					cmd.StartInfo.FileName	=	"net";
+					cmd.StartInfo.Arguments	=	" share "+ shareName+ " /DELETE";
+					cmd.StartInfo.WindowStyle	=	ProcessWindowStyle.Hidden;
+					cmd.StartInfo.CreateNoWindow=true;
+					cmd.StartInfo.UseShellExecute=false;
+					cmd.StartInfo.RedirectStandardOutput=true;
+					cmd.Start();
+					cmd.WaitForExit();
+					StreamReader	output		=	cmd.StandardOutput;
+					netShareResult	=	output.ReadLine();
+				}
 			}
 			return	netShareResult;
 		}

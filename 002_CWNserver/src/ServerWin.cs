@@ -107,6 +107,7 @@ namespace CWN_server
 					}
 				}
 				Application.Run(new ServerWin());
+				GC.KeepAlive(newMutex);
 			}
 			catch (Exception ex)
 			{
