@@ -11,7 +11,7 @@ using CWN_server;
 namespace Tests
 {
 	// What the tests share: a temporary registry and share list, the stand-ins on PATH,
-	// a data directory made from 002_CWNserver/data, and a closer for message boxes.
+	// a data directory made from CWN_server/data, and a closer for message boxes.
 	static class Helpers
 	{
 		public const int Port = 18765;
@@ -33,7 +33,7 @@ namespace Tests
 		{
 			string dir = Path.Combine(Temp, "data" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
-			foreach (string f in Directory.GetFiles(Path.Combine(Root, "002_CWNserver", "data")))
+			foreach (string f in Directory.GetFiles(Path.Combine(Root, "CWN_server", "data")))
 				File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
 			return dir;
 		}
