@@ -90,7 +90,7 @@ namespace courseware.net
         private bool bExiting=false;//已确认退出
         private bool IsDisplaySearchResult=false;
         private System.Windows.Forms.PictureBox pbx_main;
-        private bool searchType = true;//搜索类型
+        private bool searchOnEnter = true;//回车键可以搜索
 
 		public norlavio()
 		{			
@@ -551,11 +551,11 @@ namespace courseware.net
                 string flag1="DBCONFIG:";
                 string flag2="DATAXML:";
                 string flag3="CWCONFIG:";
-                int tmpa=RecMess.IndexOf(flag1)+flag1.Length;
-                int tmpb=RecMess.IndexOf(flag2);
-                int tmpc=tmpb+flag2.Length;
-                int tmpd=RecMess.IndexOf(flag3);
-                if(RecMess.IndexOf(flag1)==-1 || tmpb==-1 || tmpc==-1 || tmpd==-1)
+                int dbConfigStart=RecMess.IndexOf(flag1)+flag1.Length;
+                int dataXmlIndex=RecMess.IndexOf(flag2);
+                int dataXmlStart=dataXmlIndex+flag2.Length;
+                int cwConfigIndex=RecMess.IndexOf(flag3);
+                if(RecMess.IndexOf(flag1)==-1 || dataXmlIndex==-1 || dataXmlStart==-1 || cwConfigIndex==-1)
                 {
 					MessageBox.Show(this, string.Format(MessageString.NORLAVIO_USERLIMITED, s_MyIP), MessageString.MESSAGE_TOOLTIP_CAPTION, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					bClientIsConnection=false;
@@ -566,9 +566,9 @@ namespace courseware.net
 					bClientIsConnection=true;
 				}
 
-                dbConfigPath=RecMess.Substring(tmpa,tmpb-tmpa);
-                dataXMLPath=RecMess.Substring(tmpc,tmpd-tmpc);
-                cwConfigPath=RecMess.Substring(tmpd+flag3.Length);
+                dbConfigPath=RecMess.Substring(dbConfigStart,dataXmlIndex-dbConfigStart);
+                dataXMLPath=RecMess.Substring(dataXmlStart,cwConfigIndex-dataXmlStart);
+                cwConfigPath=RecMess.Substring(cwConfigIndex+flag3.Length);
 
                 ArrayList arr=new ArrayList();
                 try
@@ -673,10 +673,10 @@ namespace courseware.net
 						if(xa.Name=="Name")
 						{
 							tns.Add(xn.Attributes["Name"].Value);
-							int tmp=tns.Count-1;
+							int index=tns.Count-1;
 							foreach(System.Xml.XmlNode xnchild in xn.ChildNodes)
 							{
-								processTreeChildren(xnchild,tns[tmp].Nodes);
+								processTreeChildren(xnchild,tns[index].Nodes);
 							}
 						}
 					}
@@ -909,10 +909,10 @@ namespace courseware.net
                 MessageBox.Show(this, MessageString.NORLAVIO_NOSEARCH, MessageString.MESSAGE_TOOLTIP_CAPTION, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
-			string tmpa=txtSearch.Text.Trim();
-			tmpa=tmpa.Replace("_","[_]").Replace("%","[%]").Replace("'","_").Replace("-","[-]");
-			string ssearch=tmpa==string.Empty?"%":"%"+tmpa+"%";
-			string definella = Convert.ToString(cbxSearchType.SelectedValue);
+			string searchText=txtSearch.Text.Trim();
+			searchText=searchText.Replace("_","[_]").Replace("%","[%]").Replace("'","_").Replace("-","[-]");
+			string ssearch=searchText==string.Empty?"%":"%"+searchText+"%";
+			string searchField = Convert.ToString(cbxSearchType.SelectedValue);
 			fileList.Items.Clear();
 			fileList.Visible=true;
 			
@@ -929,40 +929,40 @@ namespace courseware.net
 			{
 				OleDbConnection conn=new OleDbConnection(client.LastMsg);				
 				OleDbCommand mycmd=new OleDbCommand();
-                string sqldata = "SELECT [TextContent].[t_id] AS [Id], [Edition].[edition] AS [Edition], [grade].[grade] AS [Grade], [module].[module] AS [Module], [volume].[volume] AS [Volume], [unit].[unit] AS [Unit], [TextContent].[title] AS [Title], [TextContent].[content] AS [Content], [TextContent].[fourKnow] AS [FourKnow], [TextContent].[relationWord] AS [RelationWord], [TextContent].[songName] AS [SongName] FROM (((([TextContent] INNER JOIN [Edition] ON [TextContent].[e_id] = [Edition].[e_id]) INNER JOIN [volume] ON [TextContent].[v_id] = [volume].[v_id]) INNER JOIN [grade] ON [TextContent].[g_id] = [grade].[g_id])  INNER JOIN [module] ON [TextContent].[m_id] = [module].[m_id]) INNER JOIN [unit] ON [TextContent].[u_id] = [unit].[u_id] WHERE ([" + definella + "] LIKE ?) ORDER BY [Edition].[edition], [grade].[grade], [volume].[volume], [module].[module], [unit].[unit], [TextContent].[t_id]; ";
+                string sqldata = "SELECT [TextContent].[t_id] AS [Id], [Edition].[edition] AS [Edition], [grade].[grade] AS [Grade], [module].[module] AS [Module], [volume].[volume] AS [Volume], [unit].[unit] AS [Unit], [TextContent].[title] AS [Title], [TextContent].[content] AS [Content], [TextContent].[fourKnow] AS [FourKnow], [TextContent].[relationWord] AS [RelationWord], [TextContent].[songName] AS [SongName] FROM (((([TextContent] INNER JOIN [Edition] ON [TextContent].[e_id] = [Edition].[e_id]) INNER JOIN [volume] ON [TextContent].[v_id] = [volume].[v_id]) INNER JOIN [grade] ON [TextContent].[g_id] = [grade].[g_id])  INNER JOIN [module] ON [TextContent].[m_id] = [module].[m_id]) INNER JOIN [unit] ON [TextContent].[u_id] = [unit].[u_id] WHERE ([" + searchField + "] LIKE ?) ORDER BY [Edition].[edition], [grade].[grade], [volume].[volume], [module].[module], [unit].[unit], [TextContent].[t_id]; ";
 				mycmd.CommandText=sqldata;
 				mycmd.Connection=conn;
 				mycmd.CommandType=CommandType.Text;
 				mycmd.Parameters.AddWithValue("@search", ssearch);
 				OleDbDataAdapter myda=new OleDbDataAdapter(mycmd);
-				DataSet mygs=new DataSet();
-				myda.Fill(mygs,"TextContent");
-				int tmpcount=mygs.Tables[0].Rows.Count;
-				string teststr;
-				if (tmpcount>0)
+				DataSet myds=new DataSet();
+				myda.Fill(myds,"TextContent");
+				int rowCount=myds.Tables[0].Rows.Count;
+				string statusText;
+				if (rowCount>0)
 				{
 					int i=0;
-					foreach(DataRow dr in mygs.Tables[0].Rows)
+					foreach(DataRow dr in myds.Tables[0].Rows)
 					{
-                        string chinese_test = dr["edition"].ToString() + " " + dr["grade"].ToString() + " " + dr["volume"].ToString() + " " + dr["unit"].ToString() + " " + dr["title"].ToString();
-                        if(chinese_test.Trim() != "")
+                        string rowText = dr["edition"].ToString() + " " + dr["grade"].ToString() + " " + dr["volume"].ToString() + " " + dr["unit"].ToString() + " " + dr["title"].ToString();
+                        if(rowText.Trim() != "")
 						{
-                            fileList.Items.Add(chinese_test);
+                            fileList.Items.Add(rowText);
 						}
 						i++;
 					}                    
 					IsDisplaySearchResult=true;
-					teststr=string.Format(MessageString.NORLAVIO_SEARCH_FOUND,tmpcount.ToString());
+					statusText=string.Format(MessageString.NORLAVIO_SEARCH_FOUND,rowCount.ToString());
                     pbx_main.Visible = false;
                     fileList.Update();//修复获得焦点后文件列表搜索后无法刷新问题
 				}
 				else
 				{
-                    searchType = false;
-					teststr=MessageString.NORLAVIO_SEARCH_NOFOUND;
+                    searchOnEnter = false;
+					statusText=MessageString.NORLAVIO_SEARCH_NOFOUND;
 					MessageBox.Show(this,MessageString.NORLAVIO_SEARCH_NOFOUND, MessageString.MESSAGE_TOOLTIP_CAPTION, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
-				DisplayMessageIntoStatus(teststr);
+				DisplayMessageIntoStatus(statusText);
 			}
 			catch(Exception ex)
 			{
@@ -971,15 +971,15 @@ namespace courseware.net
 		}
         private void txtSearch_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            SerachKeyUp(sender, e);
+            SearchKeyUp(sender, e);
         }
         private void cbxSearchType_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            SerachKeyUp(sender, e);
+            SearchKeyUp(sender, e);
         }
-        private void SerachKeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void SearchKeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            if (searchType)
+            if (searchOnEnter)
             {
                 if (e.KeyValue == 13)
                 {
@@ -988,7 +988,7 @@ namespace courseware.net
             }
             else
             {
-                searchType = true;
+                searchOnEnter = true;
             }
         }
 		/// <summary>
@@ -1053,9 +1053,9 @@ namespace courseware.net
                         DisplayMessageIntoStatus(client.LastMsg + " 文件不存在！", m_NetOkIcon);
                     }
                 }
-                catch (SocketException sockectex)
+                catch (SocketException socketEx)
                 {
-                    DisplayMessageIntoStatus("网络错误：" + sockectex.Message, m_NetDownIcon);
+                    DisplayMessageIntoStatus("网络错误：" + socketEx.Message, m_NetDownIcon);
                 }
                 catch (Exception ex)
                 {
@@ -1070,8 +1070,8 @@ namespace courseware.net
 		/// <returns></returns>
 		private bool CheckProcessIsExists(string processName)
 		{
-			Process[] p_exsists=Process.GetProcessesByName(processName);
-			if(p_exsists.Length>0)
+			Process[] processes=Process.GetProcessesByName(processName);
+			if(processes.Length>0)
 				return true;
 			else 
 				return false;
