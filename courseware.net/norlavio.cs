@@ -127,7 +127,6 @@ namespace courseware.net
 
 			try
 			{
-                System.Resources.ResourceManager rm = new System.Resources.ResourceManager(this.GetType());
                 m_NetOkIcon=new Icon(this.GetType(),"face02.ico");
                 m_NetDownIcon=new Icon(this.GetType(),"face04.ico");
 			}
@@ -695,7 +694,7 @@ namespace courseware.net
 		}		
         private void tv_pro_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            if (e.KeyValue == 13)
+            if (e.KeyCode == Keys.Enter)
             {
                 tv_pro_DoubleClick(sender, e);
             }
@@ -941,7 +940,6 @@ namespace courseware.net
 				string statusText;
 				if (rowCount>0)
 				{
-					int i=0;
 					foreach(DataRow dr in myds.Tables[0].Rows)
 					{
                         string rowText = dr["edition"].ToString() + " " + dr["grade"].ToString() + " " + dr["volume"].ToString() + " " + dr["unit"].ToString() + " " + dr["title"].ToString();
@@ -949,7 +947,6 @@ namespace courseware.net
 						{
                             fileList.Items.Add(rowText);
 						}
-						i++;
 					}                    
 					IsDisplaySearchResult=true;
 					statusText=string.Format(MessageString.NORLAVIO_SEARCH_FOUND,rowCount.ToString());
@@ -981,7 +978,7 @@ namespace courseware.net
         {
             if (searchOnEnter)
             {
-                if (e.KeyValue == 13)
+                if (e.KeyCode == Keys.Enter)
                 {
                     btnSearch_Click(sender, e);
                 }
@@ -1015,10 +1012,8 @@ namespace courseware.net
 			}
 			else
 			{
-                string tmpc = " ";
-                char[] cc = tmpc.ToCharArray();
                 StringBuilder sb = new StringBuilder();
-                string[] ss = fileList.SelectedItems[0].Text.Split(cc);
+                string[] ss = fileList.SelectedItems[0].Text.Split(' ');
                 sb.Append(ss[0].Replace("版", "小学英语"));
                 sb.Append(@"\");
                 sb.Append(ss[1]);
